@@ -42,6 +42,6 @@ public static class CommonFunctions {
 
 	// counted in real time: the caller freezes Time.timeScale right after //
 	public static void showTurnAdsWithDelay() {
-		Task.Delay(500).ContinueWith(task => showTurnAds());
+		Task.Run(async () => { await Task.Delay(500); showTurnAds(); });
 	}
 }

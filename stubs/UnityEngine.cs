@@ -218,6 +218,7 @@ namespace UnityEngine {
 			PlayerPrefs.values.Clear();
 			nextFrame.Clear();
 			Time.timeScale = 1;
+			Tilt(0);
 			Application.internetReachability = NetworkReachability.ReachableViaLocalAreaNetwork;
 		}
 
