@@ -174,20 +174,18 @@ public static class Program {
 			for(int mode = 0; mode < 4; mode++) Make("mode" + mode, level);
 			return level;
 		}).ToArray();
-		play.cars = Enumerable.Range(0, CommonFunctions.totalPlayerTrucks).Select(i => {
-			var truck = Make("truck" + i, null, false);
-			truck.tag = "tagplayer";
-			truck.AddComponent<Collider>();
+		GameObject Body(string name, string tag) {
+			var body = Make(name, null, false);
+			body.tag = tag;
+			body.AddComponent<Collider>();
+			return body;
+		}
+		play.cars = Enumerable.Range(0, CommonFunctions.totalPlayerTrucks).Select(i => Body("truck" + i, "tagplayer")).ToArray();
+		foreach(var truck in play.cars) {
 			truck.AddComponent<Rigidbody>().constraints = RigidbodyConstraints.FreezePositionZ;
 			truck.AddComponent<Car>();
-			return truck;
-		}).ToArray();
-		play.delivery = Enumerable.Range(0, CommonFunctions.totalPlayerTrucks).Select(i => {
-			var cargo = Make("delivery" + i, null, false);
-			cargo.tag = "deliverable";
-			cargo.AddComponent<Collider>();
-			return cargo;
-		}).ToArray();
+		}
+		play.delivery = Enumerable.Range(0, CommonFunctions.totalPlayerTrucks).Select(i => Body("delivery" + i, "deliverable")).ToArray();
 		play.matBtnLight = new Material("btnLight");
 		play.matBtnDark = new Material("btnDark");
 		play.matSkyBox = Materials("skyDay", "skyEvening", "skyNight");
