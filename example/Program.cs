@@ -27,7 +27,7 @@ public static class Program {
 	}
 
 	/// <summary>One frame; after a level load, one more so that the new scene has started.</summary>
-	static void Frame() {
+	public static void Frame() {
 		if(!Host.Frame(Step)) return;
 		Console.WriteLine("scene " + Application.loadedLevelName);
 		Host.Frame(Step);

@@ -18,7 +18,7 @@ static class Play {
 
 	public static void Load(string scene) {
 		Application.LoadLevel(scene);
-		Frames(2 * Program.Step);
+		Program.Frame();
 	}
 
 	public static void Start(string scene, int car = 0, int level = 0) {
@@ -34,7 +34,7 @@ static class Play {
 
 	public static void Tap(string path) {
 		Host.Tap(Find(path));
-		Frames(2 * Program.Step);
+		Program.Frame();
 	}
 
 	public static GameObject Find(string path) => Host.Find(path);
