@@ -63,7 +63,6 @@ public class Store : MonoBehaviour {
 	
 	public void processButtonsDown( ObserverTouch source )
 	{
-		string gObjectName = source.TouchCollider.name;
 	}
 
 	public void processButtonsUp( ObserverTouch source )

@@ -1,11 +1,9 @@
 using UnityEngine;
 
 public class UpDownObject : MonoBehaviour {
-	GameObject go;
 	// Use this for initialization
 	void Start () {
-		go=this.gameObject;
-		iTween.MoveTo(go,iTween.Hash("z",-79,"Time",3.0,"easetype",iTween.EaseType.linear,"looptype",iTween.LoopType.pingPong));
+		iTween.MoveTo(gameObject,iTween.Hash("z",-79,"Time",3.0,"easetype",iTween.EaseType.linear,"looptype",iTween.LoopType.pingPong));
 	}
 	// Update is called once per frame
 	void Update () {

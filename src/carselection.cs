@@ -74,7 +74,6 @@ public class carselection : MonoBehaviour {
 	
 	public void processButtonsDown( ObserverTouch source )
 	{
-		string gObjectName = source.TouchCollider.name;
 		string gtagName=source.TouchCollider.tag;
 		if(gtagName=="tagmoregames"){
 			int counter=int.Parse(source.TouchCollider.name);

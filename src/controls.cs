@@ -99,7 +99,6 @@ public class controls : MonoBehaviour {
 	public void popupButtonsDown(ObserverTouch source){
 		string name = source.TouchCollider.name;
 		GameObject go = source.TouchCollider.gameObject;
-		Transform tr = source.TouchCollider.transform;
 		objGamePlay.auButton.Play();
 		if(name =="btnContinue"){
 			setNavButton(go,"down");
@@ -155,7 +154,6 @@ public class controls : MonoBehaviour {
 	public void popupButtonsUp(ObserverTouch source){
 		string name = source.TouchCollider.name;
 		GameObject go = source.TouchCollider.gameObject;
-		Transform tr = source.TouchCollider.transform;
 		
 		if(name =="btnContinue"){
 			setNavButton(go,"up");

@@ -1,7 +1,6 @@
 using UnityEngine;
 
 public class delCollider : MonoBehaviour {
-	int delCount;
 	void Start () {
 	
 	}

@@ -32,7 +32,6 @@ public  Stopwatch stopWatch  =  new Stopwatch();
 	private int reportScore;
 	private controls objControls;
 	private Car objCar;
-	private carselection objCarselection;
 	public string[] moregameslink;
 
 	// Use this for initialization
@@ -108,7 +107,6 @@ public  Stopwatch stopWatch  =  new Stopwatch();
 	}
 	public void processButtonsDown(ObserverTouch source)
 	{
-		string btnName = source.TouchCollider.name;
 		string strTag = source.TouchCollider.tag;
 		if(strTag == "tagmoregames")
 		{

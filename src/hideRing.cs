@@ -1,7 +1,6 @@
 using UnityEngine;
 
 public class hideRing : MonoBehaviour {
-	private int delCount = 0;
 	// Use this for initialization
 	void Start () {
 	
