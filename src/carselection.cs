@@ -77,7 +77,7 @@ public class carselection : MonoBehaviour {
 		string gtagName=source.TouchCollider.tag;
 		if(gtagName=="tagmoregames"){
 			int counter=int.Parse(source.TouchCollider.name);
-			Application.OpenURL(moregameslink[counter].ToString());				
+			Application.OpenURL(moregameslink[counter]);				
 		}
 		if(isLoading)
 			return;

@@ -527,7 +527,7 @@ public class controls : MonoBehaviour {
 	/// until it is set.
 	/// </summary>
 	void checkSound(){
-		blnSound = (PlayerPrefs.GetInt("GameSound")==1)? true : false;
+		blnSound = PlayerPrefs.GetInt("GameSound")==1;
 		if(blnSound){
 			popupSettings.transform.FindChild("btnSound").GetComponent<Renderer>().material = arrMats[0];
 		}

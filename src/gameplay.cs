@@ -28,7 +28,7 @@ public  Stopwatch stopWatch  =  new Stopwatch();
 	private const string strTIME = "{0:D2}:{1:D2}";
 	public System.TimeSpan tsTotalTime;
 	private double totalTime;
-	public UnityEngine.Material[] matSkyBox;
+	public Material[] matSkyBox;
 	private int reportScore;
 	private controls objControls;
 	private Car objCar;
@@ -39,7 +39,7 @@ public  Stopwatch stopWatch  =  new Stopwatch();
 		// Destroys the menu's start sound only when the scene was entered from the menu, then
 		// clears the flag so a reload does not look for it again.
 		if(menu.isFromMenu) {
-			Object.Destroy(GameObject.Find("sndStartAnimation").gameObject);
+			Object.Destroy(GameObject.Find("sndStartAnimation"));
 			menu.isFromMenu = false;
 		}		
 				
@@ -98,7 +98,7 @@ public  Stopwatch stopWatch  =  new Stopwatch();
 					stopWatch.Start();
 				// Pitch rises by 0.015 per frame while accelerating and falls while not, staying
 				// roughly between 0.9 and 1.4.
-				if((auCar.pitch) < 1.4f)
+				if(auCar.pitch < 1.4f)
 					auCar.pitch += 0.015f;
 			} else if(!objControls.isAccelerate || objControls.isBrake) {
 				if(auCar.pitch > 0.9f)
@@ -114,7 +114,7 @@ public  Stopwatch stopWatch  =  new Stopwatch();
 			 // check runs before the pause and loading guard, so these links open even while
 			 // paused.
 			 int i = int.Parse(source.TouchCollider.name);
-			 Application.OpenURL(moregameslink[i].ToString());
+			 Application.OpenURL(moregameslink[i]);
 		}
 		if(isPaused || isLoading)
 			return;		
@@ -180,9 +180,7 @@ public  Stopwatch stopWatch  =  new Stopwatch();
 		obj.SetActive(false);
 	}
 	
-	public 
-	
-	void showLevelFailed() 
+	public void showLevelFailed() 
 	{
 		CommonFunctions.showTurnAdsWithDelay();
 		isGameStopped = true;
@@ -265,14 +263,14 @@ public  Stopwatch stopWatch  =  new Stopwatch();
 		// of 0 is changed to 1, and the change is kept per car.
 		if(	levelselection.selectedLevel < (CommonFunctions.totalLevels-1)) 
 		{ 
-			if(CommonFunctions.getGameDictionaryData("level" + levelselection.selectedLevel.ToString() + 
-				"player" + carselection.selectedCar.ToString() + "locked") == "1")
+			if(CommonFunctions.getGameDictionaryData("level" + levelselection.selectedLevel + 
+				"player" + carselection.selectedCar + "locked") == "1")
 			{
 				CommonFunctions.changeGameDictionary("level" + levelselection.selectedLevel + "player" + 
 					carselection.selectedCar + "locked", "2");
 			}
 			if(CommonFunctions.getGameDictionaryData("level" + (levelselection.selectedLevel+1) + "player" + 
-				carselection.selectedCar.ToString() + "locked") == "0")
+				carselection.selectedCar + "locked") == "0")
 			{
 				CommonFunctions.changeGameDictionary("level" + 
 					(levelselection.selectedLevel+1) + "player" + carselection.selectedCar + "locked", "1");
