@@ -134,14 +134,14 @@ public class Store : MonoBehaviour {
 	}
 	void openPopup(GameObject gopopup,string funname){
 		gopopup.SetActive(true);
-		iTween.ScaleTo(gopopup,iTween.Hash("y",1.0f,"time",popupCloseTime,"easetype",iTween.EaseType.linear,"islocal",true,"oncomplete",funname, "oncompletetarget", this.gameObject));
+		iTween.ScaleTo(gopopup,iTween.Hash("y",1.0f,"time",popupOpenTime,"easetype",iTween.EaseType.linear,"islocal",true,"oncomplete",funname, "oncompletetarget", this.gameObject));
 	}
 	void openPopup(GameObject gopopup,string funname,string agrstring){
 		gopopup.SetActive(true);
-		iTween.ScaleTo(gopopup,iTween.Hash("y",1.0f,"time",popupCloseTime,"easetype",iTween.EaseType.linear,"islocal",true,"oncomplete",funname,"oncompleteparams",agrstring, "oncompletetarget", this.gameObject));
+		iTween.ScaleTo(gopopup,iTween.Hash("y",1.0f,"time",popupOpenTime,"easetype",iTween.EaseType.linear,"islocal",true,"oncomplete",funname,"oncompleteparams",agrstring, "oncompletetarget", this.gameObject));
 	}
 	void closPopup(GameObject gopopup){
-		iTween.ScaleTo(gopopup,iTween.Hash("y",0.0f,"time",popupOpenTime,"easetype",iTween.EaseType.linear,"islocal",true,"oncomplete","doAnim","oncompleteparams",gopopup, "oncompletetarget", this.gameObject));
+		iTween.ScaleTo(gopopup,iTween.Hash("y",0.0f,"time",popupCloseTime,"easetype",iTween.EaseType.linear,"islocal",true,"oncomplete","doAnim","oncompleteparams",gopopup, "oncompletetarget", this.gameObject));
 	}
 	void closPopup(GameObject gopopup,string funname){
 		iTween.ScaleTo(gopopup,iTween.Hash("y",0.0f,"time",popupCloseTime,"easetype",iTween.EaseType.linear,"islocal",true,"oncomplete",funname, "oncompletetarget", this.gameObject));
