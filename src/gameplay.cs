@@ -39,7 +39,7 @@ public  Stopwatch stopWatch  =  new Stopwatch();
 		// Destroys the menu's start sound only when the scene was entered from the menu, then
 		// clears the flag so a reload does not look for it again.
 		if(menu.isFromMenu) {
-			Object.Destroy(GameObject.Find("sndStartAnimation"));
+			Object.Destroy(GameObject.Find("sndStartAnimation").gameObject);
 			menu.isFromMenu = false;
 		}		
 				
